@@ -1,0 +1,64 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace MyExtensions {
+	public static class ButtonExtensions {
+
+		/// <summary>
+		/// Puts the object under the canvas on the canvas's layer and adds a Button whose target
+		/// graphic is a new Image. Returns the centred black label child so the caller sets its
+		/// text and size.
+		/// </summary>
+		public static Text CreateButton(this GameObject button, Canvas canvas, Font font)
+		{
+			button.layer = canvas.gameObject.layer;
+			button.transform.SetParent(canvas.transform);
+
+			var image = button.AddComponent<Button>();
+			var image2 = button.AddComponent<Image>();
+
+			image.targetGraphic = image2;
+
+			var value = new GameObject("Text");
+
+			Text text = value.AddComponent<Text>();
+			value.transform.SetParent(button.transform);
+
+			text.alignment = TextAnchor.MiddleCenter;
+
+			text.font = font;
+
+			text.color = Color.black;
+
+			return text;
+		}
+
+		/// <summary>
+		/// Built the same way as CreateButton, with a Dropdown in place of the Button.
+		/// </summary>
+		public static Text CreateDropDown(this GameObject dropDown, Canvas canvas, Font font)
+		{
+			dropDown.layer = canvas.gameObject.layer;
+			dropDown.transform.SetParent(canvas.transform);
+
+			var image = dropDown.AddComponent<Dropdown>();
+			var image2 = dropDown.AddComponent<Image>();
+
+			image.targetGraphic = image2;
+
+			var value = new GameObject("Text");
+
+			Text text = value.AddComponent<Text>();
+			value.transform.SetParent(dropDown.transform);
+
+			text.alignment = TextAnchor.MiddleCenter;
+
+			text.font = font;
+
+			text.color = Color.black;
+
+			return text;
+		}
+
+	}
+}
