@@ -4,6 +4,7 @@ using System;
 /// Integer grid key for the ship dictionary. Equals and GetHashCode are overridden so lookups
 /// compare coordinates.
 /// </summary>
+[Serializable]
 public struct PosStruct
 {
 	public int x;

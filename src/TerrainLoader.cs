@@ -197,20 +197,6 @@ public class TerrainLoader : MonoBehaviour {
     }
 }
 //-----------------------------------------------------------------------------------------------
-[Serializable]
-public struct PosStruct {
-    /// <summary>
-    /// Compared by value, which is what List.Contains and List.Remove rely on for tile origins.
-    /// </summary>
-    public int x, y, z;
-    public PosStruct(int X, int Y, int Z) {
-        x = X;
-        y = Y;
-        z = Z;
-    }
-    
-}
-//-----------------------------------------------------------------------------------------------
 public class TerrainSection : MonoBehaviour {
 	// Internal Variables
 	public int xSize, ySize, zSize;
