@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// The scenes, built in code as Unity loads one: objects are made inactive, their components
 /// added and inspector values set, then they are activated in order.
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
     public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
     {
