@@ -32,6 +32,8 @@ public class LevelManager : MonoBehaviour
 
     void Start()
     {
+        InstantiateCommand();
+        Populate();
     }
 
     // Update is called once per frame

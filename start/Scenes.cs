@@ -47,7 +47,8 @@ public static partial class Scenes
         MakeMap makeMap = map.AddComponent<MakeMap>();
         map.AddComponent<MeshFilter>();
         map.AddComponent<MeshRenderer>();
-        map.AddComponent<BoxCollider>();
+        // A quad's collider: flat, so the cells lie on the map's plane.
+        map.AddComponent<BoxCollider>().size = new Vector3(1, 1, 0);
 
         GameObject cellPrefab = Inactive("Cell");
         cellPrefab.AddComponent<MeshFilter>();
@@ -59,6 +60,10 @@ public static partial class Scenes
         GameObject spawnerObject = Inactive("Spawner");
         SpawnNewUnit spawner = spawnerObject.AddComponent<SpawnNewUnit>();
         spawner.cellPrefabs = new[] { cellPrefab };
+        GameObject nutrientPrefab = Inactive("Nutrient");
+        nutrientPrefab.AddComponent<MeshFilter>();
+        nutrientPrefab.AddComponent<MeshRenderer>();
+        spawner.nutrientPrefabs = new[] { nutrientPrefab };
 
         GameObject camera = Inactive("Main Camera");
         camera.tag = "MainCamera";
