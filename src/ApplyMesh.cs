@@ -146,6 +146,7 @@ public class ApplyMesh : MonoBehaviour
                         skip.AddRange(temps);
                         y += 1;
                     }
+                    else break;
 
                 }
 
@@ -169,6 +170,7 @@ public class ApplyMesh : MonoBehaviour
                         skip.AddRange(temps);
                         z += 1;
                     }
+                    else break;
                 }
 
                 //create col 

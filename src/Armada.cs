@@ -21,12 +21,12 @@ public class Armada : MonoBehaviour
         string savePath = saveFolder + "/" + armadaName + "/";
 
         // Creates the folder on first use.
-        if(!Directory.Exists(saveFolder))
+        if(!Directory.Exists(savePath))
         {
-            Directory.CreateDirectory( saveFolder );
+            Directory.CreateDirectory( savePath );
         }
 
-        return saveFolder;
+        return savePath;
     }
 
     public static string SaveFile(string name)
@@ -42,7 +42,7 @@ public class Armada : MonoBehaviour
 
         FileStream file = new FileStream(savePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
 
-        formatter.Serialize(file, savePath);
+        formatter.Serialize(file, save);
         file.Close();
     }
 
@@ -50,7 +50,7 @@ public class Armada : MonoBehaviour
     {
         // GetFiles throws if the folder is missing. An empty folder gives an empty array, so the
         // loop does nothing and true is returned.
-        string[] files = Directory.GetFiles(saveFolder);
+        string[] files = Directory.GetFiles(saveFolder, "*", SearchOption.AllDirectories);
 
         if(files == null)
         {
