@@ -13,6 +13,7 @@ public static partial class Scenes
     {
         { "cells", () => Cells() },
         { "patrol", () => Patrol() },
+        { "voxel", () => Voxel() },
     };
 
     static GameObject Inactive(string name)
