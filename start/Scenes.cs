@@ -12,6 +12,7 @@ public static partial class Scenes
     public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
     {
         { "cells", () => Cells() },
+        { "space", () => Space() },
     };
 
     static GameObject Inactive(string name)
@@ -22,7 +23,10 @@ public static partial class Scenes
     }
 
     /// <summary>The cell level: a HUD canvas, the map, the spawner, the camera and the LevelManager.</summary>
-    public static LevelManager Cells()
+    public static LevelManager Cells() => Level(null, 3, 100);
+
+    /// <summary>The cell level's objects; the LevelManager spawns unitPrefab (the cell when null).</summary>
+    static LevelManager Level(GameObject unitPrefab, int factions, float bound)
     {
         Font font = new Font { name = "Arial" };
 
@@ -68,13 +72,13 @@ public static partial class Scenes
 
         GameObject level = Inactive("Level Manager");
         LevelManager levelManager = level.AddComponent<LevelManager>();
-        levelManager.unitPrefabs = new[] { cellPrefab, cellPrefab };
+        levelManager.unitPrefabs = new[] { cellPrefab, unitPrefab ?? cellPrefab };
         levelManager.makeMap = makeMap;
         levelManager.spawner = spawner;
         levelManager.drawHUD = drawHUD;
-        levelManager.factions = 3;
-        levelManager.boundx = 100;
-        levelManager.boundy = 100;
+        levelManager.factions = factions;
+        levelManager.boundx = bound;
+        levelManager.boundy = bound;
         levelManager.boundz = 0;
         menu.levelManager = levelManager;
 
