@@ -192,7 +192,8 @@ public class TerrainLoader : MonoBehaviour {
     }
     public void addFloaters() {
         foreach (PointForce t in uM.Floaters()) {
-            things.Add(t);
+            if (!things.Contains(t))
+                things.Add(t);
         }
     }
 }

@@ -12,6 +12,7 @@ public static partial class Scenes
     public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
     {
         { "cells", () => Cells() },
+        { "ocean", () => Ocean() },
     };
 
     static GameObject Inactive(string name)
