@@ -15,6 +15,7 @@ public static partial class Scenes
         { "patrol", () => Patrol() },
         { "voxel", () => Voxel() },
         { "space", () => Space() },
+        { "ocean", () => Ocean() },
     };
 
     static GameObject Inactive(string name)
