@@ -13,9 +13,7 @@ namespace UnityEngine
     {
         None = 0,
         FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezeRotation = 112
+        FreezeRotationZ = 64
     }
 
     public struct RaycastHit
@@ -163,7 +161,6 @@ namespace UnityEngine
             Vector3 w = angularVelocity + torque / mass * dt;
             force = torque = Vector3.zero;
             if ((constraints & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0;
-            if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0;
             if ((constraints & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0;
             if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
             angularVelocity = w;

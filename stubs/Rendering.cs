@@ -7,7 +7,7 @@ using BigGustave;
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum FilterMode { Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp }
 
     public class Mesh : Object

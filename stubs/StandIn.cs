@@ -244,7 +244,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Space, Tab, Escape, Pause, PageUp, PageDown, LeftControl,
+        Space, Tab, Escape, Pause, PageUp, PageDown, LeftControl,
         UpArrow, DownArrow, LeftArrow, RightArrow,
         A, D, E, I, P, Q, R, S, W, Z
     }
@@ -255,54 +255,54 @@ namespace UnityEngine
     /// </summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysBefore = new HashSet<KeyCode>();
-        static readonly bool[] buttons = new bool[3], buttonsBefore = new bool[3], buttonsLastFrame = new bool[3];
-        static readonly HashSet<KeyCode> keysLastFrame = new HashSet<KeyCode>();
+        // What is held now (set by SetKey), what the current frame sees, and what the frame before saw.
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), keysNow = new HashSet<KeyCode>(), keysBefore = new HashSet<KeyCode>();
+        static readonly bool[] buttons = new bool[3], buttonsNow = new bool[3], buttonsBefore = new bool[3];
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; set; }
 
-        public static void SetKey(KeyCode key, bool held)
+        public static void SetKey(KeyCode key, bool isHeld)
         {
-            if (held) keys.Add(key); else keys.Remove(key);
+            if (isHeld) held.Add(key); else held.Remove(key);
         }
 
-        public static void SetMouseButton(int button, bool held) => buttons[button] = held;
+        public static void SetMouseButton(int button, bool isHeld) => buttons[button] = isHeld;
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 
         internal static void BeginFrame()
         {
             keysBefore.Clear();
-            keysBefore.UnionWith(keysLastFrame);
-            keysLastFrame.Clear();
-            keysLastFrame.UnionWith(keys);
-            Array.Copy(buttonsLastFrame, buttonsBefore, 3);
-            Array.Copy(buttons, buttonsLastFrame, 3);
+            keysBefore.UnionWith(keysNow);
+            keysNow.Clear();
+            keysNow.UnionWith(held);
+            Array.Copy(buttonsNow, buttonsBefore, 3);
+            Array.Copy(buttons, buttonsNow, 3);
         }
 
         internal static void Reset()
         {
-            keys.Clear(); keysBefore.Clear(); keysLastFrame.Clear(); axes.Clear();
-            Array.Clear(buttons); Array.Clear(buttonsBefore); Array.Clear(buttonsLastFrame);
+            held.Clear(); keysNow.Clear(); keysBefore.Clear(); axes.Clear();
+            Array.Clear(buttons); Array.Clear(buttonsNow); Array.Clear(buttonsBefore);
             mousePosition = Vector3.zero;
         }
 
-        public static bool GetKey(KeyCode key) => keysLastFrame.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => keysLastFrame.Contains(key) && !keysBefore.Contains(key);
-        public static bool GetMouseButton(int button) => buttonsLastFrame[button];
-        public static bool GetMouseButtonDown(int button) => buttonsLastFrame[button] && !buttonsBefore[button];
-        public static bool GetMouseButtonUp(int button) => !buttonsLastFrame[button] && buttonsBefore[button];
+        public static bool GetKey(KeyCode key) => keysNow.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => keysNow.Contains(key) && !keysBefore.Contains(key);
+        public static bool GetMouseButton(int button) => buttonsNow[button];
+        public static bool GetMouseButtonDown(int button) => buttonsNow[button] && !buttonsBefore[button];
+        public static bool GetMouseButtonUp(int button) => !buttonsNow[button] && buttonsBefore[button];
 
         /// <summary>Horizontal and Vertical come from the arrows and WASD, plus any value set.</summary>
         public static float GetAxisRaw(string axisName)
         {
             axes.TryGetValue(axisName, out float value);
-            if (axisName == "Horizontal") value += Held(KeyCode.RightArrow, KeyCode.D) - Held(KeyCode.LeftArrow, KeyCode.A);
-            if (axisName == "Vertical") value += Held(KeyCode.UpArrow, KeyCode.W) - Held(KeyCode.DownArrow, KeyCode.S);
+            if (axisName == "Horizontal") value += AnyHeld(KeyCode.RightArrow, KeyCode.D) - AnyHeld(KeyCode.LeftArrow, KeyCode.A);
+            if (axisName == "Vertical") value += AnyHeld(KeyCode.UpArrow, KeyCode.W) - AnyHeld(KeyCode.DownArrow, KeyCode.S);
             return Mathf.Clamp(value, -1, 1);
         }
 
-        static int Held(KeyCode a, KeyCode b) => GetKey(a) || GetKey(b) ? 1 : 0;
+        static int AnyHeld(KeyCode a, KeyCode b) => GetKey(a) || GetKey(b) ? 1 : 0;
     }
 
     public static class Application

@@ -17,7 +17,7 @@ namespace UnityEngine
 
     public class Font : Object { }
 
-    public enum TextAnchor { UpperLeft, MiddleCenter }
+    public enum TextAnchor { MiddleCenter }
 
     public class AudioClip : Object { }
 
