@@ -12,10 +12,10 @@ public static partial class Scenes
     public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
     {
         { "cells", () => Cells() },
-        { "patrol", () => Patrol() },
-        { "voxel", () => Voxel() },
         { "space", () => Space() },
         { "ocean", () => Ocean() },
+        { "voxel", () => Voxel() },
+        { "patrol", () => Patrol() },
     };
 
     static GameObject Inactive(string name)
