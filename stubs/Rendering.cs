@@ -12,7 +12,7 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        Vector3[] verts = new Vector3[0], normalArray = new Vector3[0];
+        Vector3[] verts = new Vector3[0];
         int[] tris = new int[0];
         Vector2[] uvs = new Vector2[0];
         Vector4[] tangentArray = new Vector4[0];
@@ -22,27 +22,16 @@ namespace UnityEngine
         public int[] triangles { get => (int[])tris.Clone(); set => tris = (int[])value.Clone(); }
         public Vector2[] uv { get => (Vector2[])uvs.Clone(); set => uvs = (Vector2[])value.Clone(); }
         public Vector4[] tangents { get => (Vector4[])tangentArray.Clone(); set => tangentArray = (Vector4[])value.Clone(); }
-        public Vector3[] normals => (Vector3[])normalArray.Clone();
         public Bounds bounds { get; private set; }
 
         public void Clear()
         {
-            verts = new Vector3[0]; normalArray = new Vector3[0]; tris = new int[0]; uvs = new Vector2[0]; tangentArray = new Vector4[0];
+            verts = new Vector3[0]; tris = new int[0]; uvs = new Vector2[0]; tangentArray = new Vector4[0];
             bounds = new Bounds();
         }
 
-        /// <summary>Each vertex's normal is the mean of the faces that use it.</summary>
-        public void RecalculateNormals()
-        {
-            Vector3[] n = new Vector3[verts.Length];
-            for (int i = 0; i + 2 < tris.Length; i += 3)
-            {
-                Vector3 face = Vector3.Cross(verts[tris[i + 1]] - verts[tris[i]], verts[tris[i + 2]] - verts[tris[i]]);
-                for (int k = 0; k < 3; k++) n[tris[i + k]] += face;
-            }
-            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            normalArray = n;
-        }
+        // Nothing is lit, so there are no normals to keep.
+        public void RecalculateNormals() { }
 
         public void RecalculateBounds()
         {
@@ -78,9 +67,9 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
-        public Material(Shader shader) { this.shader = shader; }
+        // Nothing is drawn, so the shader is not kept.
+        public Material(Shader shader) { }
 
         public void SetTexture(string name, Texture value) => textures[name] = value;
         public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture t) ? t : null;
