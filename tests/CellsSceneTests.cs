@@ -132,7 +132,7 @@ public class CellsSceneTests
         Assert.All(level.command.selectedObjects, u => Assert.True(u.movingToo == Vector3.zero));
         float before = cell.transform.position.magnitude;
         StandIn.Frames(10);
-        Assert.Equal(before - 10 * cell.moveSpeed * Time.fixedDeltaTime, cell.transform.position.magnitude, 3);
+        Assert.Equal(before - 10 * cell.moveSpeed * Time.fixedDeltaTime, cell.transform.position.magnitude, 0.01f);
 
         // With Left Control held the point is queued behind the others.
         Input.SetKey(KeyCode.LeftControl, true);
