@@ -54,10 +54,11 @@ public static class Floatation
     }
 
     /// <summary>
-    /// Applies the xyz of force at position. The velocity is not used.
+    /// Applies the xyz of force at position, less the water's drag: each submerged cube (w) holds
+    /// back twice the velocity, so the ship settles on the waves instead of bouncing off them.
     /// </summary>
     public static void pointForce(Rigidbody rb, Vector4 force, Vector3 position, Vector3 velocity)
     {
-        rb.AddForceAtPosition(new Vector3(force.x, force.y, force.z), position);
+        rb.AddForceAtPosition(new Vector3(force.x, force.y, force.z) - 2f * force.w * velocity, position);
     }
 }

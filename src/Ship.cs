@@ -30,6 +30,7 @@ public class Ship : MonoBehaviour
     {
         mass = getMass();
         rb = gameObject.GetComponent<Rigidbody>();
+        rb.mass = mass;
         tL = GetComponent<TerrainLoader>();
 
         originalPosition = transform.position;

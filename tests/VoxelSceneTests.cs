@@ -82,12 +82,9 @@ public class VoxelSceneTests
     }
 
     [Fact]
-    public void FloatingShipIsLiftedByItsSubmergedCubesAndLogsTheForce()
+    public void FloatingShipIsLiftedByItsSubmergedCubesAndRidesTheWaves()
     {
-        ApplyMesh applyMesh = Scenes.Voxel();
-        applyMesh.gameObject.AddComponent<TerrainLoader>();
-        new GameObject("Unit Mapper").AddComponent<UnitMapper>();
-        Ship ship = StartedShip(applyMesh);
+        Ship ship = StartedShip(Scenes.Voxel());
         ship.floating = true;
         float before = ship.rb.velocity.y;
 
@@ -95,13 +92,21 @@ public class VoxelSceneTests
         StringWriter log = new StringWriter();
         Console.SetOut(log);
         StandIn.Frame();
+        float afterOne = ship.rb.velocity.y;
+        StandIn.Frames(300);
         Console.SetOut(console);
 
-        string[] force = log.ToString().Split('\n').Single(l => l.StartsWith("Position and Force:")).Substring(19).Split(',');
-        float lift = float.Parse(force[1]);
-        Assert.InRange(int.Parse(force[3]), 1, ship.ship.Count);
-        Assert.Equal(before + (lift / ship.rb.mass + Physics.gravity.y) * Time.fixedDeltaTime, ship.rb.velocity.y, 1);
+        // Each step logs the force: its lift and how many cubes are submerged.
+        float[][] forces = log.ToString().Split('\n').Where(l => l.StartsWith("Position and Force:"))
+            .Select(l => l.Substring(19).Split(',').Select(float.Parse).ToArray()).ToArray();
+        Assert.Equal(301, forces.Length);
+        Assert.Equal(ship.getMass(), ship.rb.mass);
+        Assert.Equal(before + (forces[0][1] / ship.rb.mass + Physics.gravity.y) * Time.fixedDeltaTime, afterOne, 1);
         Assert.Equal(Vector3.zero, ship.rb.angularVelocity);
+        // Over six seconds it rises to the water and stays in it, part of its cubes submerged.
+        Assert.All(forces, f => Assert.InRange(f[3], 1, ship.ship.Count));
+        Assert.InRange(forces.Last()[3], 1, ship.ship.Count - 1);
+        Assert.InRange(ship.transform.position.y, 10, ship.tL.ySize);
     }
 
     [Fact]
