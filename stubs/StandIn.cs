@@ -98,7 +98,9 @@ namespace UnityEngine
                     method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 callbacks[(type, name)] = method;
             }
-            method?.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, null, null);
+            // As in Unity, a script's exception is logged and the frame goes on with the others.
+            try { method?.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, null, null); }
+            catch (Exception e) { Console.Error.WriteLine(e); }
         }
 
         internal static void Awake(MonoBehaviour mb)

@@ -96,8 +96,22 @@ public class SpaceSceneTests
         Key(KeyCode.D, () => t.forward.x > 0.01f);
         Key(KeyCode.Q, () => (t.rotation * Vector3.up).x < -0.01f);
         Key(KeyCode.E, () => (t.rotation * Vector3.up).x > 0.01f);
+
+        // Firing while the mouse moves is a drag that selects the faction's ships, which are no
+        // Cells: the right button's move order throws, is logged, and the ship still steers.
+        Input.SetMouseButton(0, true);
+        StandIn.Frame();
         Input.mousePosition = new Vector3(Screen.width, Screen.height, 0);
-        Turn(() => Input.SetMouseButton(1, true), () => Input.SetMouseButton(1, false), () => t.forward.x > 0.01f && t.forward.y > 0.01f);
+        StandIn.Frame();
+        Input.SetMouseButton(0, false);
+        StandIn.Frame();
+        Assert.Contains(level.command.selectedObjects, u => !(u is Cell));
+        TextWriter errors = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        try { Turn(() => Input.SetMouseButton(1, true), () => Input.SetMouseButton(1, false), () => t.forward.x > 0.01f && t.forward.y > 0.01f); }
+        finally { Console.SetError(errors); }
+        Assert.Contains("InvalidCastException", log.ToString());
 
         t.rotation = Quaternion.identity;
         Input.SetKey(KeyCode.Space, true);
