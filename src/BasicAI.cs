@@ -45,8 +45,8 @@ public class BasicAI : MonoBehaviour {
         // The x range is the grid's x extent around its position. For example, position x 10 and
         // size 20 give 0 to 20.
         float x = UnityEngine.Random.Range(grid.transform.position.x - grid.gridWorldSize.x / 2, grid.gridWorldSize.x / 2 + grid.transform.position.x);
-        // The grid's y size is sampled here but placed on world z, with height fixed at 0.
-        float y = UnityEngine.Random.Range(grid.transform.position.y - grid.gridWorldSize.y / 2, grid.gridWorldSize.y / 2 + grid.transform.position.y);
+        // The grid's y extent lies along world z, around its position's z; the height is fixed at 0.
+        float y = UnityEngine.Random.Range(grid.transform.position.z - grid.gridWorldSize.y / 2, grid.gridWorldSize.y / 2 + grid.transform.position.z);
         dummy.position = new Vector3(x, 0, y);
         return dummy;
     }

@@ -36,12 +36,12 @@ public static partial class Scenes
         ai3D.dummy = new GameObject("Dummy 3D").transform;
 
         GameObject gridObject = Inactive("Grid");
-        gridObject.transform.position = new Vector3(20, 0, 0);
+        gridObject.transform.position = new Vector3(20, 0, 30);
         Grid grid = gridObject.AddComponent<Grid>();
         grid.gridWorldSize = new Vector2(10, 10);
 
         GameObject walker = Inactive("Walker");
-        walker.transform.position = new Vector3(20, 0, 0);
+        walker.transform.position = new Vector3(20, 0, 30);
         walker.AddComponent<UnitPF>();
         BasicAI ai = walker.AddComponent<BasicAI>();
         ai.grid = grid;

@@ -54,7 +54,7 @@ public class PatrolSceneTests
         var (_, _, ai) = Scenes.Patrol();
 
         List<Vector3> targets = Targets(ai.transform, ai.dummy);
-        Assert.All(targets, t => Assert.True(t.x >= 15 && t.x <= 25 && t.y == 0 && t.z >= -5 && t.z <= 5));
+        Assert.All(targets, t => Assert.True(t.x >= 15 && t.x <= 25 && t.y == 0 && t.z >= 25 && t.z <= 35));
     }
 
     [Fact]
