@@ -16,8 +16,6 @@ public class Compact
         {
             cubes.Add(cube.Key, cube.Value);
         }
-
-        cubes = ship.ship;
     }
 }
 

@@ -207,6 +207,8 @@ public class CrawlingGrid : MonoBehaviour {
             walkable = false;
             movementPenalty += obstacleProximityPenalty;
         }
+        penaltyMin = Mathf.Min(penaltyMin, movementPenalty);
+        penaltyMax = Mathf.Max(penaltyMax, movementPenalty);
         return new Node(walkable, worldPoint, pos.x, pos.y, pos.z, movementPenalty);
     }
 

@@ -42,6 +42,7 @@ public class MakeMap : MonoBehaviour
 
     private void Generate()
     {
+        Destroy(tex);
         tex = HeightMap.generate2DHeightMap(WIDTH, HEIGHT, 0, 0, scale, 1, 1, 1, 1, 1);
         tex.Apply();
         // Uses the same target choice as Start.

@@ -151,7 +151,7 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public void InitHUD()
     {
-        if (drawHUD.amounts != new double[factions])
+        if (drawHUD.amounts == null || drawHUD.amounts.Length != factions)
         {
             drawHUD.amounts = new double[factions];
             drawHUD.resources = new string[factions];

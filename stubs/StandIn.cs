@@ -141,6 +141,8 @@ namespace UnityEngine
                 Object obj = toDestroy[0];
                 toDestroy.RemoveAt(0);
                 if (obj.destroyed) continue;
+                // An asset such as a texture is only marked destroyed.
+                if (!(obj is GameObject || obj is Component)) { obj.destroyed = true; continue; }
                 List<Component> gone = obj is GameObject g
                     ? Hierarchy(g, false).SelectMany(x => x.components).ToList()
                     : new List<Component> { (Component)obj };
