@@ -92,8 +92,8 @@ public class ApplyMesh : MonoBehaviour
             material.mainTexture = tex;
             renderer.material = material;
 
-            // The whole list is passed, so every child gets colliders for every mesh.
-            combineCol( meshes, child ); 
+            // Each child gets colliders for its own mesh only.
+            combineCol( new List<VoxelMeshData> { mesh }, child ); 
             Resources.UnloadUnusedAssets();
         }
     }

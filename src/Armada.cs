@@ -40,7 +40,7 @@ public class Armada : MonoBehaviour
 
         BinaryFormatter formatter = new BinaryFormatter();
 
-        FileStream file = new FileStream(savePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+        FileStream file = new FileStream(savePath, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
 
         formatter.Serialize(file, save);
         file.Close();
@@ -48,9 +48,9 @@ public class Armada : MonoBehaviour
 
     public static bool LoadAllShips( List<Dictionary<PosStruct, Cube>> ships )
     {
-        // GetFiles throws if the folder is missing. An empty folder gives an empty array, so the
-        // loop does nothing and true is returned.
-        string[] files = Directory.GetFiles(saveFolder, "*", SearchOption.AllDirectories);
+        // A missing folder gives null. An empty folder gives an empty array, so the loop does
+        // nothing and true is returned.
+        string[] files = Directory.Exists(saveFolder) ? Directory.GetFiles(saveFolder, "*", SearchOption.AllDirectories) : null;
 
         if(files == null)
         {
@@ -64,7 +64,7 @@ public class Armada : MonoBehaviour
             // file throws.
             formatter.Binder = new ShipBinder();
 
-            FileStream stream = new FileStream(file, FileMode.Open);
+            using FileStream stream = new FileStream(file, FileMode.Open);
 
             Compact ship = (Compact)formatter.Deserialize(stream);
 

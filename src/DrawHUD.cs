@@ -143,7 +143,7 @@ public class DrawHUD : MonoBehaviour {
 
     public void SetCellsIdle(Text txt) {
         if (ic == null)
-            menu.levelManager.command = ic;
+            ic = menu.levelManager.command;
         // Sends the current flag before flipping it, so the first press sends false and shows
         // "Wandering".
         ic.SetCellsIdle(idle);

@@ -24,15 +24,16 @@ public static class HeightMap {
 		for(int y = 0; y < height; y++){
 		float totalAmplitude = 0f;
 		float noiseHeight = 0f;
+		float octaveAmplitude = amplitude, octaveFrequency = frequency;
 		for(int i = 0; i < octaves; i++){
-			totalAmplitude += amplitude;
-			float perlinValue = (((float)x) / width) / scale * frequency; 
-			float perlinValue2 = (((float)y) / height) / scale * frequency; 
+			totalAmplitude += octaveAmplitude;
+			float perlinValue = (((float)x) / width) / scale * octaveFrequency; 
+			float perlinValue2 = (((float)y) / height) / scale * octaveFrequency; 
 			float noise = Mathf.PerlinNoise(perlinValue,perlinValue2);
 
-			noiseHeight += noise * amplitude;
-			amplitude *= persistance;
-			frequency *= lacunarity;
+			noiseHeight += noise * octaveAmplitude;
+			octaveAmplitude *= persistance;
+			octaveFrequency *= lacunarity;
 		}
 		// Dividing by totalAmplitude brings the weighted sum back to a single noise range. With
 		// one octave and amplitude 1, mix equals the noise value.

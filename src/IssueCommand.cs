@@ -20,6 +20,8 @@ public class IssueCommand : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0))
 		{
 			// Each left press starts a new selection.
+			foreach (Unit selected in selectedObjects)
+				selected.isSelected = false;
 			selectedObjects.Clear();
 			isSelecting = true;
 			mousePosition1 = Input.mousePosition;

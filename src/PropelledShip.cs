@@ -15,6 +15,8 @@ public class PropelledShip : MonoBehaviour {
     private float maxRotX = 145f;
     private float maxRotY = 360f;
     private float maxRotZ = 145f;
+    // Z is read once a frame in Update and handled in the next physics step.
+    private bool lockPressed = false;
 
     private void Start() {
         // Falls back to a parent's Rigidbody so this script can sit on a child object.
@@ -37,6 +39,11 @@ public class PropelledShip : MonoBehaviour {
         if (gameObject.tag == "Player") {
             isPlayer = true;
         }
+    }
+
+    private void Update() {
+        if (Input.GetKeyDown(KeyCode.Z))
+            lockPressed = true;
     }
 
     private void FixedUpdate() {
@@ -76,7 +83,7 @@ public class PropelledShip : MonoBehaviour {
                 }
                 // Z toggles tilt freedom. Relocking freezes X and Z rotation and snaps the hull
                 // upright.
-                if (Input.GetKeyDown(KeyCode.Z)) {
+                if (lockPressed) {
                     if (lockXZ == true) {
                         disableConstraints();
                     } else {
@@ -88,6 +95,7 @@ public class PropelledShip : MonoBehaviour {
                 }
                 
             }
+            lockPressed = false;
         }
         //lock for vertical rotation ----------------------------------------------------
         if (lockXZ) {

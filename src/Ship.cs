@@ -39,7 +39,7 @@ public class Ship : MonoBehaviour
     }
     public void FixedUpdate()
     {
-        rb.centerOfMass = transform.TransformPoint(centerOfMass);
+        rb.centerOfMass = centerOfMass;
 
         if (floating)
         {
@@ -111,7 +111,7 @@ public class Ship : MonoBehaviour
                                     "," + pointForce.y +
                                     "," + pointForce.z +
                                     "," + pointForce.w);
-        Floatation.pointForce(rb, pointForce, rb.centerOfMass, rb.velocity);
+        Floatation.pointForce(rb, pointForce, transform.TransformPoint(rb.centerOfMass), rb.velocity);
     }
 
 }

@@ -21,7 +21,7 @@ public class UnitMapper: MonoBehaviour
         {
             this.all.Add(majestic);
 
-            if(majestic.gameObject.tag != null)
+            if(majestic.gameObject.tag == "Player")
             {
                 player = majestic.gameObject;
             }

@@ -271,7 +271,7 @@ public class Cube {
         vMD.verts.Add(new Vector3(p.x + 0.5f , p.y + 0.5f , p.z - 0.5f));
         vMD.verts.Add(new Vector3(p.x - 0.5f , p.y + 0.5f , p.z - 0.5f)); 
 
-        vMD.uv.AddRange(UVs(Direction.zPos));                
+        vMD.uv.AddRange(UVs(Direction.yPos));                
     }
     public virtual void setVertsYNeg(VoxelMeshData vMD, PosStruct p) {
         getTriangles(vMD);

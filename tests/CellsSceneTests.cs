@@ -110,6 +110,7 @@ public class CellsSceneTests
         // A drag that holds no unit selects nothing.
         Assert.Contains("Selecting 0 Units", Drag(new Vector3(1, 1, 0), new Vector3(1, 1, 0)));
         Assert.Empty(level.command.selectedObjects);
+        Assert.False(cell.isSelected);
     }
 
     [Fact]

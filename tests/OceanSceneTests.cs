@@ -24,13 +24,15 @@ public class OceanSceneTests
     float Depth(Vector3 p) => Mathf.PerlinNoise((p.x + loader.counter) / loader.xSize + loader.offset,
         (p.z + loader.counter) / loader.zSize + loader.offset) * loader.ySize - p.y;
 
-    // Keys steer only while the boat is not more than 2 above the wave.
+    // Keys steer only while the boat is not more than 2 above the wave. Z is read in Update and
+    // handled in the next frame's physics step.
     void Press(KeyCode key)
     {
         do StandIn.Frame(); while (loader.isUnder(boat.transform.position));
         Input.SetKey(key, true);
         StandIn.Frame();
         Input.SetKey(key, false);
+        StandIn.Frame();
     }
 
     [Fact]
@@ -68,6 +70,14 @@ public class OceanSceneTests
         }
         Assert.Equal(loader.things.Distinct(), loader.things);
         Assert.Equal(4, loader.things.Count);
+
+        // Under water and rising fast, the lift turns to a capped pull down: 4 points of mass * 10.
+        while (Depth(boat.transform.position) < 1) StandIn.Frame();
+        rb.velocity = new Vector3(0, 10, 0);
+        StandIn.Frame();
+        float v = rb.velocity.y;
+        StandIn.Frame();
+        Assert.Equal((-4 * 10 + Physics.gravity.y) * Time.fixedDeltaTime, rb.velocity.y - v, 3);
     }
 
     [Fact]
@@ -159,7 +169,11 @@ public class OceanSceneTests
     [Fact]
     public void TiltPastFifteenDegreesIsPushedBackInsideIsLeft()
     {
+        // With two physics steps a frame, one press still unlocks once.
+        Time.fixedDeltaTime = 0.01f;
         Press(KeyCode.Z);
+        Time.fixedDeltaTime = 0.02f;
+        Assert.False(boat.GetComponent<PropelledShip>().lockXZ);
         foreach ((Vector3 tilt, Vector3 push) in new[] {
             (new Vector3(20, 0, 0), new Vector3(-1, 0, 0)), (new Vector3(0, 0, 340), new Vector3(0, 0, 1)),
             (new Vector3(10, 0, 350), Vector3.zero) })

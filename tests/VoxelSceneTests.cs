@@ -17,6 +17,12 @@ public class VoxelSceneTests
         public override bool isOpaque(Direction direction) => false;
     }
 
+    // The top face has its own tile.
+    class Grass : Cube
+    {
+        public override TilePos TexturePosition(Direction direction) => new TilePos { x = direction == Direction.yPos ? 2 : 0 };
+    }
+
     static readonly PosStruct[] sides = { new PosStruct(1, 0, 0), new PosStruct(-1, 0, 0), new PosStruct(0, 1, 0), new PosStruct(0, -1, 0), new PosStruct(0, 0, 1), new PosStruct(0, 0, -1) };
 
     static Ship StartedShip(ApplyMesh applyMesh)
@@ -36,11 +42,11 @@ public class VoxelSceneTests
         Texture2D saved = new Texture2D(1, 1);
         saved.LoadImage(File.ReadAllBytes(png));
         Assert.InRange(saved.GetPixels().Average(c => c.g), 0.78f, 0.86f);
-        HashSet<Vector3> cells = new HashSet<Vector3>(ship.meshes.SelectMany(m => m.colliders));
         Assert.Equal(ship.meshes.Count, applyMesh.parts.Count);
         for (int i = 0; i < applyMesh.parts.Count; i++)
         {
             GameObject part = applyMesh.parts[i];
+            HashSet<Vector3> cells = new HashSet<Vector3>(ship.meshes[i].colliders);
             Assert.Equal(ship.meshes[i].verts.Count, part.GetComponent<MeshFilter>().mesh.vertices.Length);
             Texture2D tex = (Texture2D)part.GetComponent<MeshRenderer>().material.mainTexture;
             Assert.Equal(saved.GetPixels(), tex.GetPixels());
@@ -85,6 +91,8 @@ public class VoxelSceneTests
     public void FloatingShipIsLiftedByItsSubmergedCubesAndRidesTheWaves()
     {
         Ship ship = StartedShip(Scenes.Voxel());
+        // Away from the origin the lift still acts at the centre of mass and turns nothing.
+        ship.transform.position = new Vector3(20, 0, 0);
         ship.floating = true;
         float before = ship.rb.velocity.y;
 
@@ -112,12 +120,14 @@ public class VoxelSceneTests
     [Fact]
     public void ArmadaSavesShipInItsFolderAndLoadsItBack()
     {
-        Armada.saveFolder = Directory.CreateTempSubdirectory().FullName;
+        Armada.saveFolder = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Armada");
         Ship ship = StartedShip(Scenes.Voxel());
+        List<Dictionary<PosStruct, Cube>> ships = new List<Dictionary<PosStruct, Cube>>();
+        // Before the first save there is no folder, so nothing is loaded.
+        Assert.False(Armada.LoadAllShips(ships));
 
         Armada.SaveShip(new Compact(ship), "Fleet", "Scout");
         Assert.True(File.Exists(Path.Combine(Armada.saveFolder, "Fleet", "Scout")));
-        List<Dictionary<PosStruct, Cube>> ships = new List<Dictionary<PosStruct, Cube>>();
         Assert.True(Armada.LoadAllShips(ships));
         Assert.True(Assert.Single(ships).Keys.ToHashSet().SetEquals(ship.ship.Keys));
     }
@@ -165,6 +175,11 @@ public class VoxelSceneTests
         foreach (Vector3[] normals in new[] { Normals(vMD.verts, vMD.triangles, 0), Normals(corners, whole, 24) })
             Assert.All(sides, s => Assert.Equal(2, normals.Count(n => n == new Vector3(s.x, s.y, s.z))));
         Assert.Equal(new[] { new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1), new Vector2(0, 0) }, cube.UVs(Cube.Direction.yPos));
+
+        Cube grass = new Grass();
+        VoxelMeshData top = grass.getMesh(new VoxelMeshData(), p, new Dictionary<PosStruct, Cube> { [p] = grass });
+        int face = Enumerable.Range(0, 6).Single(f => top.verts.Skip(4 * f).Take(4).All(v => v.y == p.y + 0.5f));
+        Assert.Equal(grass.UVs(Cube.Direction.yPos), top.uv.Skip(4 * face).Take(4));
     }
 
     [Fact]
