@@ -41,22 +41,22 @@ public class BasicAI3D : MonoBehaviour {
 
     public Transform Patrol() {
         // The integer overload excludes the maximum, so this is an index from 0 to Count-1.
-        // gridDict must not be empty, or getNode stays null.
+        // gridDict must not be empty, or node stays null.
         int randNode = UnityEngine.Random.Range(0, grid.gridDict.Values.Count);
         int count = 0;
-        Node getNode = null;
+        Node node = null;
 
         // The loop walks the whole dictionary to reach the chosen index, so its cost grows with
         // the node count.
         foreach(Node aNode in grid.gridDict.Values) {
             if(count == randNode) {
-                getNode = aNode;
+                node = aNode;
             }
 
             count++;
         }
 
-        dummy.position = getNode.worldPosition;
+        dummy.position = node.worldPosition;
 
         return dummy;
     }

@@ -42,10 +42,10 @@ public class IssueCommand : MonoBehaviour {
                 }
 			}
             
-            string tmp = "Selecting " + selectedObjects.Count + " Units";
-            foreach (Unit tm in selectedObjects)
-                tmp = tmp + "-> " + tm.gameObject.name;
-            Debug.Log(tmp);
+            string message = "Selecting " + selectedObjects.Count + " Units";
+            foreach (Unit selected in selectedObjects)
+                message = message + "-> " + selected.gameObject.name;
+            Debug.Log(message);
             isSelecting = false;
 		}
 
@@ -113,10 +113,10 @@ public class IssueCommand : MonoBehaviour {
     }
 	//TOGGLE
 	public void SetCellsIdle(bool flag) {
-		foreach (Unit gO in selectedObjects) {
+		foreach (Unit unit in selectedObjects) {
 			// Only selected units whose id equals this faction are changed.
-			if (gO.id == faction) {
-				gO.idleMovement = flag;
+			if (unit.id == faction) {
+				unit.idleMovement = flag;
 			}
 		}
 	}

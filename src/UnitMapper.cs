@@ -17,13 +17,13 @@ public class UnitMapper: MonoBehaviour
     {
         Health[] all = FindObjectsOfType<Health>();
 
-        foreach (Health majestic in all)
+        foreach (Health health in all)
         {
-            this.all.Add(majestic);
+            this.all.Add(health);
 
-            if(majestic.gameObject.tag == "Player")
+            if(health.gameObject.tag == "Player")
             {
-                player = majestic.gameObject;
+                player = health.gameObject;
             }
         }
     }

@@ -14,15 +14,15 @@ namespace MyExtensions {
 			button.layer = canvas.gameObject.layer;
 			button.transform.SetParent(canvas.transform);
 
-			var image = button.AddComponent<Button>();
-			var image2 = button.AddComponent<Image>();
+			var buttonComponent = button.AddComponent<Button>();
+			var image = button.AddComponent<Image>();
 
-			image.targetGraphic = image2;
+			buttonComponent.targetGraphic = image;
 
-			var value = new GameObject("Text");
+			var label = new GameObject("Text");
 
-			Text text = value.AddComponent<Text>();
-			value.transform.SetParent(button.transform);
+			Text text = label.AddComponent<Text>();
+			label.transform.SetParent(button.transform);
 
 			text.alignment = TextAnchor.MiddleCenter;
 
@@ -41,15 +41,15 @@ namespace MyExtensions {
 			dropDown.layer = canvas.gameObject.layer;
 			dropDown.transform.SetParent(canvas.transform);
 
-			var image = dropDown.AddComponent<Dropdown>();
-			var image2 = dropDown.AddComponent<Image>();
+			var dropdown = dropDown.AddComponent<Dropdown>();
+			var image = dropDown.AddComponent<Image>();
 
-			image.targetGraphic = image2;
+			dropdown.targetGraphic = image;
 
-			var value = new GameObject("Text");
+			var label = new GameObject("Text");
 
-			Text text = value.AddComponent<Text>();
-			value.transform.SetParent(dropDown.transform);
+			Text text = label.AddComponent<Text>();
+			label.transform.SetParent(dropDown.transform);
 
 			text.alignment = TextAnchor.MiddleCenter;
 
