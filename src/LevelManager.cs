@@ -63,7 +63,7 @@ public class LevelManager : MonoBehaviour
         {
             for (int j = 0; j < 100 + i * 600; j++)
             {
-                GameObject g = (GameObject)Instantiate(unitPrefabs[1]);
+                GameObject g = Instantiate(unitPrefabs[1]);
                 units.AddUnit(g.GetComponent<Unit>(), i); //This is to add to units, easily can be moved to unit.cs, for speed
                 // Spread uniformly through a box centred on the origin, with side lengths boundx,
                 // boundy and boundz.

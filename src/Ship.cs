@@ -34,7 +34,7 @@ public class Ship : MonoBehaviour
         tL = GetComponent<TerrainLoader>();
 
         originalPosition = transform.position;
-        vel = new Vector3(0,0,0);
+        vel = Vector3.zero;
 
     }
     public void FixedUpdate()

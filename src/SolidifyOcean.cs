@@ -16,9 +16,9 @@ public class SolidifyOcean : PointForce {
             float newForce = ((forces[i] / (rb.mass * forces.Length)) * ((pressurePerMeter*pressurePerMeter) - (rb.velocity.y*rb.velocity.y*rb.velocity.y)));
             if(forces[i] > 0) {
                 // Submerged vertices get at most mass * pressurePerMeter either way.
-                pointForce(rb, vertices[i] + this.transform.position, new Vector3(0f, 1f, 0f), (Mathf.Abs(newForce)>(rb.mass*pressurePerMeter))? Mathf.Sign(newForce) * (rb.mass*pressurePerMeter) :newForce);
+                pointForce(rb, vertices[i] + this.transform.position, Vector3.up, (Mathf.Abs(newForce)>(rb.mass*pressurePerMeter))? Mathf.Sign(newForce) * (rb.mass*pressurePerMeter) :newForce);
             }else { 
-                pointForce(rb, vertices[i] + this.transform.position, new Vector3(0f, 1f, 0f), ((rb.velocity.y > (rb.mass))? (forces[i]-rb.velocity.y)/pressurePerMeter : 0));
+                pointForce(rb, vertices[i] + this.transform.position, Vector3.up, ((rb.velocity.y > (rb.mass))? (forces[i]-rb.velocity.y)/pressurePerMeter : 0));
             }
         }
     }

@@ -14,13 +14,13 @@ public class SpawnNewUnit : MonoBehaviour
     public GameObject SpawnCell()
     {
         GameObject g = new GameObject();
-        Cell cell = g.AddComponent<Cell>();
-        MeshFilter filt = g.AddComponent<MeshFilter>();
-        MeshRenderer rend = g.AddComponent<MeshRenderer>();
-        CircleCollider2D col = g.AddComponent<CircleCollider2D>();
-        Rigidbody2D rb2D = g.AddComponent<Rigidbody2D>();
-        AudioSource audio = g.AddComponent<AudioSource>();
-        TestingAnimations anim = g.AddComponent<TestingAnimations>();
+        g.AddComponent<Cell>();
+        g.AddComponent<MeshFilter>();
+        g.AddComponent<MeshRenderer>();
+        g.AddComponent<CircleCollider2D>();
+        g.AddComponent<Rigidbody2D>();
+        g.AddComponent<AudioSource>();
+        g.AddComponent<TestingAnimations>();
         return g;
     }
 
