@@ -27,10 +27,10 @@ public class SolidifyOcean : PointForce {
        
         float[] pressureForces = new float[vertices.Length];
         for (int i = 0; i < vertices.Length; i++) {
-            Vector2 tempVec = new Vector2(this.transform.position.x+vertices[i].x,this.transform.position.z+vertices[i].z);
+            Vector2 worldXZ = new Vector2(this.transform.position.x+vertices[i].x,this.transform.position.z+vertices[i].z);
             // A positive value means the vertex is below the Perlin wave height, the same formula
             // isUnder uses.
-            pressureForces[i] = (Mathf.PerlinNoise(((tempVec.x + counter) / (xSize)) + offset, ((tempVec.y + counter) / (zSize)) + offset) * ySize) - (vertices[i].y+this.transform.position.y);
+            pressureForces[i] = (Mathf.PerlinNoise(((worldXZ.x + counter) / (xSize)) + offset, ((worldXZ.y + counter) / (zSize)) + offset) * ySize) - (vertices[i].y+this.transform.position.y);
             
         }
         return pressureForces;

@@ -132,13 +132,13 @@ public class SpaceShip_Unit : Unit
 
     public float InitGuns()
     {
-        float temp = timeBetweenAttacks;
+        float shortestReload = timeBetweenAttacks;
         guns_intro = gameObject.GetComponentsInChildren<Gun>();
         foreach (Gun gun in guns_intro)
         {
-            temp = (gun.reload < temp) ? gun.reload : temp;
+            shortestReload = (gun.reload < shortestReload) ? gun.reload : shortestReload;
         }
-        return temp;
+        return shortestReload;
     }
 
     #endregion
